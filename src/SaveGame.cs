@@ -1,0 +1,9 @@
+using Microsoft.Xna.Framework;
+
+namespace Utils
+{
+	public struct SaveGameData
+	{
+		public int level;
+	}
+}
