@@ -113,7 +113,7 @@ namespace xna
             #endregion
 
             #region Set which towers are available
-            towers = new Type[] { typeof(PulseTower), typeof(RadarTower), typeof(FrictionTower), typeof(LaserTower), typeof(GatlingTower), typeof(MissileTower) };
+            Type[] towers = new Type[] { typeof(PulseTower), typeof(RadarTower), typeof(FrictionTower), typeof(LaserTower), typeof(GatlingTower), typeof(MissileTower) };
 
             tower_levels = new Dictionary<Type, int>() {
                 { typeof(PulseTower), level - 3 },
@@ -126,7 +126,7 @@ namespace xna
             #endregion
 
             #region Set which specials are available
-            specials = new Type[] { typeof(Bomb), typeof(Supercharge), typeof(Shield), typeof(Heal) };
+            Type[] specials = new Type[] { typeof(Bomb), typeof(Supercharge), typeof(Shield), typeof(Heal) };
 
             BottomBar bottom_bar = new BottomBar(this.loaded);
 

@@ -7,8 +7,8 @@ using Microsoft.Xna.Framework.Media;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using xna.Effects;
-using xna.Utils;
+using Effects;
+using Utils;
 
 namespace xna
 {	

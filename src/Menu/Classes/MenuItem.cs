@@ -24,7 +24,7 @@ namespace xna {
 		public bool restart = false;
 
 		///Init///
-		public MenuItem(Utils.LoadedContent loaded, string text, float x, float y, Type menu, Type level, bool locked) {
+		public MenuItem(Utils.LoadedContent loaded, string text, float x, float y, Type menu, Type level, bool locked = false) {
 			this.loaded = loaded;
 			this.text = text;
 			this.pos = new Vector2(x, y);

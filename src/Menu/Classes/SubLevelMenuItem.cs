@@ -11,7 +11,7 @@ using Utils;
 namespace xna {
 	///Sub Level///
 	public class SubLevelMenuItem : MenuItem {
-		public SubLevelMenuItem(Utils.LoadedContent loaded, string text, float x, float y, Type level, bool locked) : base(loaded, text, x, y, null, level, locked) {
+		public SubLevelMenuItem(Utils.LoadedContent loaded, string text, float x, float y, Type level, bool locked = false) : base(loaded, text, x, y, null, level, locked) {
 		}
 
 		///Level///

@@ -94,7 +94,7 @@ namespace xna {
             max_health_bar = new Rectangle(c2, fourth_y + h1 - assym, max_pixels + assym * 2, h2 + assym * 2);
         }
 
-        public void Draw(Vector2 screen_pos, string mode_text, Color mode_color, string info_text, Color info_color, string right_text) {
+        public void Draw(Vector2 screen_pos, string mode_text, Color mode_color, string info_text, Color info_color, string right_text = "") {
             DrawUtils.DrawRect(loaded, bar_rect, bottom_bg_color, 0f, true);
             DrawUtils.DrawLine(loaded, border_start, border_end, bottom_border_color, 2f);
 
@@ -178,7 +178,7 @@ namespace xna {
             DrawUtils.DrawRect(loaded, max_range_bar, bar_border_color, 2f, false);
         }
 
-        public void SelectTower(Tower tower, int level) {
+        public void SelectTower(Tower tower, int level = 0) {
             // Make a new copy since we modify it in-place
             this.tower = TowerUtils.GetTower(tower.GetType(), loaded, tower_pos);
             this.tower.level = tower.level;

@@ -15,18 +15,18 @@ namespace Utils {
             return screen_rect.Center.X - font_size.X / 2;
         }
 
-        public static float RightAlignText(SpriteFont font, string text, float right_x) {
+        public static float RightAlignText(this SpriteFont font, string text, float right_x) {
             Vector2 font_size = font.MeasureString(text);
             return right_x - font_size.X;
         }
 
-        public static void DrawLine(LoadedContent loaded, Vector2 start, Vector2 end, Color color, float thickness) {
+        public static void DrawLine(this LoadedContent loaded, Vector2 start, Vector2 end, Color color, float thickness) {
             float rotation = (float)Math.Atan2(end.Y - start.Y, end.X - start.X);
 
             loaded.sprite_batch.Draw(loaded.pixel, start, null, color, rotation, new Vector2(0, 0.5F), new Vector2(Vector2.Distance(start, end), thickness), SpriteEffects.None, 0);
         }
 
-        public static void DrawRect(LoadedContent loaded, Rectangle rect, Color color, float line_thickness, bool fill) {
+        public static void DrawRect(this LoadedContent loaded, Rectangle rect, Color color, float line_thickness, bool fill) {
             if (fill) {
                 int half_height = rect.Height / 2;
                 int center_y = half_height + rect.Top;
@@ -43,18 +43,18 @@ namespace Utils {
             }
         }
 
-        public static void DrawCircle(LoadedContent loaded, Vector2 center, float radius, Color color) {
+        public static void DrawCircle(this LoadedContent loaded, Vector2 center, float radius, Color color) {
             float scale = radius / 100F;
 
             loaded.sprite_batch.Draw(loaded.circle, center, null, color, 0.0F, new Vector2(100, 100), scale, SpriteEffects.None, 0);
         }
 
-        public static void DrawText(LoadedContent loaded, SpriteFont font, string text, Vector2 pos, Color color) {
+        public static void DrawText(this LoadedContent loaded, SpriteFont font, string text, Vector2 pos, Color color) {
             loaded.sprite_batch.DrawString(font, text, pos + new Vector2(2, 2), loaded.shadow_color, 0.0F, Vector2.Zero, 1.0F, SpriteEffects.None, 0);
             loaded.sprite_batch.DrawString(font, text, pos, color, 0.0F, Vector2.Zero, 1.0F, SpriteEffects.None, 0);
         }
 
-        public static void DrawTextNoShadow(LoadedContent loaded, SpriteFont font, string text, Vector2 pos, Color color) {
+        public static void DrawTextNoShadow(this LoadedContent loaded, SpriteFont font, string text, Vector2 pos, Color color) {
             loaded.sprite_batch.DrawString(font, text, pos, color, 0.0F, Vector2.Zero, 1.0F, SpriteEffects.None, 0);
         }
 
