@@ -159,13 +159,13 @@ namespace Utils
             blend_color.AlphaDestinationBlend = Blend.One;
             blend_color.ColorDestinationBlend = Blend.One;
             blend_color.AlphaSourceBlend = Blend.InverseDestinationColor;
-            blend_color.ColorSourceBlend = Blend.InverseDestinationColor;
+            blend_color.ColorSourceBlend = Blend.SourceAlpha;
 
             blend_alpha = new BlendState();
             blend_alpha.ColorWriteChannels = ColorWriteChannels.Alpha;
-            blend_alpha.AlphaDestinationBlend = Blend.One;
+            blend_alpha.AlphaDestinationBlend = Blend.Zero;
             blend_alpha.ColorDestinationBlend = Blend.One;
-            blend_alpha.AlphaSourceBlend = Blend.Zero;
+            blend_alpha.AlphaSourceBlend = Blend.One;
             blend_alpha.ColorSourceBlend = Blend.Zero;
 
             controller_utils = new ControllerUtils();
