@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace xna.Tests
+{
+    // The rules that the jobs rest on: wave timing, support towers, stats by level, the
+    // end of Level 10B and the loss of one of several scoring zones.
+    [Collection("game")]
+    public class RuleTests
+    {
+        private readonly GameFixture fixture;
+
+        public RuleTests(GameFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void WavesStartOnTheirTimerAndSpawnAGroupEveryEnemyDelay()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level1(g.Loaded, true));
+                var waves = level.Get<List<List<List<System.Type>>>>("waves");
+                g.Steps(44, 1f); // Level 1 gives the first wave 45 s
+                Assert.False(level.Get<bool>("run_wave"));
+                g.Steps(2, 1f);
+                Assert.True(level.Get<bool>("run_wave"));
+                int groups = waves[0].Count;
+                g.Step();
+                Assert.Equal(groups - 1, waves[0].Count);
+                g.Steps(2, 1f);
+                Assert.Equal(groups - 1, waves[0].Count);
+                g.Steps(2, 1f); // 3 s between groups
+                Assert.Equal(groups - 2, waves[0].Count);
+
+                waves[0].Clear();
+                level.Enemies().Clear();
+                g.Step();
+                Assert.Equal(1, level.Get<int>("current_wave"));
+                Assert.False(level.Get<bool>("run_wave"));
+                g.Steps(9, 1f); // and the second 10 s
+                Assert.False(level.Get<bool>("run_wave"));
+                g.Steps(2, 1f);
+                Assert.True(level.Get<bool>("run_wave"));
+            });
+        }
+
+        [Fact]
+        public void SupportTowersExtendRangeWhileTheyStandAndSlowEnemiesInRange()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level2(g.Loaded, true));
+                g.Build();
+                var pulse = level.Towers().Single();
+                g.Nav(c => c.up = true);
+                g.Nav(c => c.up = true);
+                g.Nav(c => { c.build = true; c.navright = true; c.navup = true; }); // Radar Tower
+                g.Build();
+                var radar = Assert.IsType<RadarTower>(level.Towers().Last());
+                Assert.Contains(radar, pulse.support_towers);
+                Assert.Equal(150 + 22, pulse.range); // 15% of its range
+
+                g.Press(c => c.cancel = true); // sold
+                g.Step();
+                Assert.Empty(pulse.support_towers);
+                Assert.Equal(150, pulse.range);
+
+                g.Nav(c => c.up = true);
+                g.Nav(c => { c.build = true; c.navright = true; }); // Friction Tower
+                g.Build();
+                var friction = Assert.IsType<FrictionTower>(level.Towers().Last());
+                var near = g.AddEnemy(typeof(Lemming), friction.pos.X - 200, friction.pos.Y);
+                var far = g.AddEnemy(typeof(Lemming), friction.pos.X - 600, friction.pos.Y);
+                g.Step();
+                Assert.Equal(50 * (1 - 0.35f), near.constant_speed, 3);
+                Assert.Equal(50, far.constant_speed, 3);
+            });
+        }
+
+        [Fact]
+        public void UpgradesNeedFundsAndSellbackFollowsHealth()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level3(g.Loaded, true));
+                g.Nav(c => { c.build = true; c.navright = true; c.navdown = true; }); // Laser Cannon
+                g.Build();
+                var tower = Assert.IsType<LaserTower>(level.Towers().Single());
+                Assert.Equal(4f, tower.cooldown);
+
+                level.Set("bank", 199); // level 1 costs 200
+                g.Press(c => c.upgrade = true);
+                Assert.Equal(0, tower.level);
+                level.Set("bank", 200);
+                g.Press(c => c.upgrade = true);
+                Assert.Equal(1, tower.level);
+                Assert.Equal(0, level.Bank());
+                Assert.Equal(3.5f, tower.cooldown);
+                Assert.Equal(400, tower.max_health);
+
+                tower.health = 100;
+                g.Press(c => c.cancel = true);
+                Assert.Equal(25, level.Bank()); // a quarter of its health: a quarter of half its cost
+            });
+        }
+
+        [Fact]
+        public void LosingLevel10BReplaysLevel10()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level10(g.Loaded, true));
+                level.ClearLastWave();
+                g.Press(c => c.skip = true);
+                var sub_level = Assert.IsType<Level10B>(g.Level);
+                foreach (var zone in sub_level.Zones())
+                {
+                    zone.health = 0;
+                }
+                g.Step();
+                Assert.True(sub_level.Get<bool>("loss"));
+                g.Press(c => c.confirm = true); // Replay
+                Assert.IsType<Level10>(g.Level);
+            });
+        }
+
+        [Fact]
+        public void ALostScoringZoneTakesItsBuildZoneAndItsTowers()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level4(g.Loaded, true));
+                g.Nav(c => c.up = true);
+                g.Nav(c => c.up = true);
+                g.Nav(c => c.left = true);
+                g.Build();
+                var tower = level.Towers().Single();
+                var zones = level.Zones().ToList();
+                var build_zones = level.Get<Build>("build").build_zones;
+                var lost_rect = build_zones[0];
+                Assert.True(lost_rect.Contains(new Rectangle((int)tower.pos.X, (int)tower.pos.Y, tower.width, tower.height)));
+
+                g.Press(c => c.skip = true);
+                zones[0].health = 100;
+                g.AddEnemy(typeof(Lemming), zones[0].pos.X + 50, zones[0].pos.Y + 50, new List<ScoringZone> { zones[0] });
+                g.Step();
+                Assert.Equal(new[] { zones[1], zones[2] }, level.Zones());
+                Assert.Equal(2, build_zones.Count);
+                Assert.DoesNotContain(lost_rect, build_zones);
+                Assert.False(tower.active);
+                g.Step();
+                Assert.Empty(level.Towers());
+                Assert.False(level.Get<bool>("loss"));
+            });
+        }
+    }
+}
