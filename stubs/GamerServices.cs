@@ -26,8 +26,10 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class SignedInGamer : Gamer
     {
+#pragma warning disable CS0067 // nothing here signs in or out
         public static event EventHandler<SignedInEventArgs> SignedIn;
         public static event EventHandler<SignedOutEventArgs> SignedOut;
+#pragma warning restore CS0067
 
         public SignedInGamer(PlayerIndex player_index)
         {

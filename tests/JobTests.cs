@@ -77,6 +77,8 @@ namespace xna.Tests
             {
                 g.ToMainMenu();
                 var menu = g.Menu;
+                var items = menu.Get<List<MenuItem>>("items");
+                Assert.True(items[4].purchase_on_select);
                 for (int i = 0; i < 4; i++) g.Nav(c => c.down = true);
                 Assert.False(g.Press(c => c.confirm = true)); // Purchase Full Game
                 Assert.True(Guide.IsTrialMode);
@@ -85,6 +87,21 @@ namespace xna.Tests
 
                 g.Nav(c => c.down = true);
                 Assert.True(g.Press(c => c.confirm = true)); // Quit: Update calls Exit
+
+                try
+                {
+                    g.ToMainMenu();
+                    items = g.Menu.Get<List<MenuItem>>("items");
+                    Guide.SimulateTrialMode = false; // bought: the item goes, Quit takes its place
+                    g.Step();
+                    Assert.Equal(5, items.Count);
+                    Assert.DoesNotContain(items, item => item.purchase_on_select);
+                    Assert.Equal(570, items[4].pos.Y);
+                }
+                finally
+                {
+                    Guide.SimulateTrialMode = true;
+                }
             });
         }
 
