@@ -29,7 +29,7 @@ namespace xna
         {
             if (Math.Abs(current_rotation - destination_rotation) > .1)
             {
-                if (destination_rotation > current_rotation && destination_rotation - current_rotation <= Math.PI)
+                if ((destination_rotation > current_rotation && destination_rotation - current_rotation <= Math.PI) || current_rotation - destination_rotation > Math.PI)
                 {
                     current_rotation += rotation_speed * elapsed;
                     if (current_rotation > Constants.two_pi)

@@ -1,12 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Utils;
 using Xunit;
 
 namespace xna.Tests
 {
     // The rules that the jobs rest on: wave timing, support towers, stats by level, the
-    // end of Level 10B and the loss of one of several scoring zones.
+    // end of Level 10B, the loss of one of several scoring zones, turrets' aim and
+    // animations.
     [Collection("game")]
     public class RuleTests
     {
@@ -155,6 +157,44 @@ namespace xna.Tests
                 g.Step();
                 Assert.Empty(level.Towers());
                 Assert.False(level.Get<bool>("loss"));
+            });
+        }
+
+        [Fact]
+        public void TurretsTurnTheShortWayAndDrawTheFrameTheirAnimationIsAt()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level10(g.Loaded, true));
+                g.Nav(c => c.down = true);
+                g.Nav(c => { c.build = true; c.navdown = true; }); // Gatling Cannon
+                g.Build();
+                var tower = Assert.IsType<GatlingTower>(level.Towers().Single());
+                var half = new Vector2(g.Loaded.tortoise.Width, g.Loaded.tortoise.Height) / 2;
+                var aim = tower.center + new Vector2(150, 20) - half; // just past a zero turn
+                g.AddEnemy(typeof(Tortoise), aim.X, aim.Y, new List<ScoringZone> { level.Zones()[0] });
+                tower.current_rotation = 6f;
+                g.Steps(10);
+                Assert.InRange(tower.current_rotation, 0f, Constants.half_pi); // through zero
+
+                var animation = tower.Get<AnimatedTexture>("animation_texture");
+                int per_row = animation.Get<int>("frames_per_row");
+                bool looped = false, reset = false;
+                for (int i = 0; i < 600 && !reset; i++)
+                {
+                    int before = animation.CurrentFrame;
+                    g.Step();
+                    if (before >= 50 && animation.CurrentFrame < 50 && !looped)
+                    {
+                        looped = true; // back to the attack frame while a target stays
+                        level.Enemies().Clear();
+                    }
+                    reset = before > 0 && animation.CurrentFrame == 0; // run out and stopped
+                    Assert.Equal(animation.CurrentFrame / per_row, animation.Get<int>("row"));
+                    Assert.Equal(animation.CurrentFrame % per_row, animation.Get<int>("row_frame"));
+                }
+                Assert.True(looped);
+                Assert.True(reset);
             });
         }
     }

@@ -121,11 +121,15 @@ namespace Utils
         public void SetFrame(int frame_number)
         {
             frame = frame_number;
+            row = frame / frames_per_row;
+            row_frame = frame % frames_per_row;
         }
 
         public void Reset()
         {
             frame = 0;
+            row = 0;
+            row_frame = 0;
             total_elapsed = 0;
         }
 
