@@ -8,7 +8,7 @@ namespace xna.Tests
 {
     // The rules that the jobs rest on: wave timing, support towers, stats by level, the
     // end of Level 10B, the loss of one of several scoring zones, turrets' aim and
-    // animations.
+    // animations, and missile splash.
     [Collection("game")]
     public class RuleTests
     {
@@ -195,6 +195,30 @@ namespace xna.Tests
                 }
                 Assert.True(looped);
                 Assert.True(reset);
+            });
+        }
+
+        [Fact]
+        public void MissileSplashHitsEnemiesNearerTheImpactHarder()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level10(g.Loaded, true));
+                g.Nav(c => c.down = true);
+                g.Nav(c => { c.build = true; c.navleft = true; c.navdown = true; }); // Missile Cannon
+                g.Build();
+                var tower = Assert.IsType<MissileTower>(level.Towers().Single());
+                var half = new Vector2(g.Loaded.tortoise.Width, g.Loaded.tortoise.Height) / 2;
+                var zones = new List<ScoringZone> { level.Zones()[4] };
+                var at = tower.center - new Vector2(150, 0) - half;
+                var target = g.AddEnemy(typeof(Tortoise), at.X, at.Y, zones);
+                var near = g.AddEnemy(typeof(Tortoise), at.X - 20, at.Y, zones);
+                var far = g.AddEnemy(typeof(Tortoise), at.X, at.Y - 90, zones);
+                for (int i = 0; i < 300 && target.health == 1000; i++) g.Step();
+
+                Assert.Equal(1000 - tower.power, target.health);
+                Assert.True(1000 - near.health > 1000 - far.health); // splash falls off from the impact
+                Assert.True(far.health < 1000);
             });
         }
     }

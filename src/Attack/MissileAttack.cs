@@ -96,7 +96,7 @@ namespace xna {
 				if(enemy.active && enemy.pos.X < screen_rect.Width) {
 					float distance = Vector2.Distance(center, enemy.center);
 					if(enemy != target && distance < splash_range) {
-						float applied_damage = power*(distance/splash_range);
+						float applied_damage = power*(1 - distance/splash_range);
 						Explosion explosion = enemy.Damage(applied_damage);
 						if(explosion != null) {
 							explosions.Add(explosion);
