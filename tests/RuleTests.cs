@@ -171,7 +171,7 @@ namespace xna.Tests
                 g.Build();
                 var tower = Assert.IsType<GatlingTower>(level.Towers().Single());
                 var half = new Vector2(g.Loaded.tortoise.Width, g.Loaded.tortoise.Height) / 2;
-                var aim = tower.center + new Vector2(150, 20) - half; // just past a zero turn
+                var aim = tower.center + new Vector2(150, 20) - half; // aimed at an angle just past zero
                 g.AddEnemy(typeof(Tortoise), aim.X, aim.Y, new List<ScoringZone> { level.Zones()[0] });
                 tower.current_rotation = 6f;
                 g.Steps(10);
