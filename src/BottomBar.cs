@@ -282,7 +282,7 @@ namespace xna {
                     if (healing > max_health) {
                         healing = max_health;
                     }
-                    firepower_bar.Width = (int)((float)healing / max_health * max_pixels);
+                    firepower_bar.Width = (int)(healing / max_health * max_pixels);
                 }
                 
                 if (sp.protection > 0f) {

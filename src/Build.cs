@@ -154,8 +154,7 @@ namespace xna
                 obstructed = false;
                 foreach (Tower tower in towers)
                 {
-                    Fighter fighter = (Fighter)tower;
-                    Rectangle tower_rect = new Rectangle((int)fighter.pos.X, (int)fighter.pos.Y, fighter.width, fighter.height);
+                    Rectangle tower_rect = new Rectangle((int)tower.pos.X, (int)tower.pos.Y, tower.width, tower.height);
                     if (tower_rect.Intersects(selected_rect))
                     {
                         obstructed = true;
@@ -180,7 +179,7 @@ namespace xna
             {
                 if (this.loaded.controller_utils.confirm)
                 {
-                    Tower new_tower = TowerUtils.GetTower(selected_tower.GetType(), loaded, new Vector2(cursor_pos.X, cursor_pos.Y));
+                    Tower new_tower = TowerUtils.GetTower(selected_tower.GetType(), loaded, cursor_pos);
                     new_tower.active = true;
 
                     return new_tower;

@@ -160,8 +160,7 @@ namespace xna {
                     }
                 }
 
-                Vector2 position = center_at_elapsed + speed_at_elapsed * time;
-                return position;
+                return center_at_elapsed + speed_at_elapsed * time;
             }
         }
 

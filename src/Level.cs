@@ -286,8 +286,7 @@ namespace xna
 								SupportPower sup_power = (SupportPower)new_power;
 								sup_power.Support(towers);
 							}
-							var any_explosion = new_power.Damage(enemies);
-							explosions.AddRange(any_explosion);
+							explosions.AddRange(new_power.Damage(enemies));
 						}
 					}
 
@@ -318,7 +317,7 @@ namespace xna
 							} else {
 								var new_tower = upgrade.Update(elapsed, screen_pos, bank);
 								if(new_tower != null) {
-									float tower_health_pct = (float)new_tower.health/new_tower.max_health;
+									float tower_health_pct = new_tower.health/new_tower.max_health;
 									new_tower.level++;
 									new_tower.health = (int)(tower_health_pct*new_tower.max_health);
 									if(new_tower is SupportTower) {
@@ -469,8 +468,7 @@ namespace xna
 				}
 				ListUtils.RemoveAll(attacks, attack => !attack.active);
 				foreach(Attack attack in attacks) {
-					var any_explosion = attack.Update(elapsed, enemies, towers);
-					explosions.AddRange(any_explosion);
+					explosions.AddRange(attack.Update(elapsed, enemies, towers));
 				}
 				foreach(Enemy enemy in enemies) {
 					if(!enemy.active && enemy.health <= 0f) {

@@ -164,8 +164,7 @@ namespace xna {
 				if(back_menu != null) {
 					ConstructorInfo cons = back_menu.GetConstructor(MenuItem.menu_constructor_types);
 					var param = new object[] {loaded};
-					Menu select = (Menu) cons.Invoke(param);
-					return select;
+					return (Menu) cons.Invoke(param);
 				}
 			}
 			return null;

@@ -59,8 +59,7 @@ namespace xna {
 				MediaPlayer.Stop();
 				ConstructorInfo cons = level.GetConstructor(level_constructor_types);
 				var param = new object[] {loaded, restart};
-				Level select = (Level) cons.Invoke(param);
-				return select;
+				return (Level) cons.Invoke(param);
 			}
 			return null;
 		}
@@ -75,8 +74,7 @@ namespace xna {
 			if(menu != null) {
 				ConstructorInfo cons = menu.GetConstructor(menu_constructor_types);
 				var param = new object[] {loaded};
-				Menu select = (Menu) cons.Invoke(param);
-				return select;
+				return (Menu) cons.Invoke(param);
 			}
 			return null;
 		}

@@ -13,8 +13,7 @@ namespace xna
         {
             var constructor = power_type.GetConstructor(constructor_types);
             var parameters = new object[] { loaded, pos.X, pos.Y };
-            var power = (Power)constructor.Invoke(parameters);
-            return power;
+            return (Power)constructor.Invoke(parameters);
         }
 
 		public static Type[] constructor_types = new Type[]{typeof(Utils.LoadedContent), typeof(float), 

@@ -39,8 +39,7 @@ namespace xna {
 			Type[] levelConstructorTypes = {typeof(Utils.LoadedContent), typeof(int), typeof(List<ScoringZone>), typeof(int), typeof(List<Tower>), typeof(bool)};
 			ConstructorInfo cons = level.GetConstructor(levelConstructorTypes);
 			var param = new object[] {loaded, bank, scoring_zones, max_health, new List<Tower>(), false};
-			Level select = (Level) cons.Invoke(param);
-			return select;
+			return (Level) cons.Invoke(param);
 		}
 
 		///Load Save///
@@ -48,8 +47,7 @@ namespace xna {
 			Type[] levelConstructorTypes = {typeof(Utils.LoadedContent), typeof(int), typeof(List<ScoringZone>), typeof(int), typeof(List<Tower>), typeof(bool)};
 			ConstructorInfo cons = level.GetConstructor(levelConstructorTypes);
 			var param = new object[] {loaded, bank, scoring_zones, max_health, towers, true};
-			Level select = (Level) cons.Invoke(param);
-			return select;
+			return (Level) cons.Invoke(param);
 		}
 	}
 }

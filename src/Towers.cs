@@ -43,7 +43,7 @@ namespace xna
 	}
 
 	public override Attack Attack(Fighter target){
-	    return new LaserAttack(loaded, this, (Enemy)target);
+	    return new LaserAttack(loaded, this, target);
 	    
 	}
     }
@@ -334,7 +334,7 @@ namespace xna
 	    rotation = Utils.Constants.half_pi;
 	    supernova_image = loaded.supernova_tower;
 	    supernova_animation = new Utils.AnimatedTexture(1, 0f);
-	    supernova_animation.Load(loaded.supernova_animation, (int)loaded.supernova_tower.Width, (int)loaded.supernova_tower.Height,
+	    supernova_animation.Load(loaded.supernova_animation, loaded.supernova_tower.Width, loaded.supernova_tower.Height,
 				     20, false);
 
 	    supernova_build = loaded.build_supernova_sound;
@@ -412,7 +412,7 @@ namespace xna
 			    t.health += support_health;
 			}else if (upgrade){
 			    t.health += support_health;
-			    t.health -= (int)stats[level - 1]["support_health"];
+			    t.health -= stats[level - 1]["support_health"];
 			}
 		    }
 		}

@@ -54,7 +54,7 @@ namespace xna
 		}
 
 		public Tower Sellback(float elapsed) {
-			float health_ratio = (float)tower.health / tower.max_health;
+			float health_ratio = tower.health / tower.max_health;
 			sellback_amount = (int)(health_ratio * tower.cost * sellback_percent);
 			if (loaded.controller_utils.cancel) {
 				return tower;

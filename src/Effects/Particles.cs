@@ -280,7 +280,7 @@ namespace Effects
         {
             size = 10;
             speed = 360;
-            expires = (float)range / (float)speed;
+            expires = (float)range / speed;
             min_color = new Color(.5f, .7f, .9f);
             max_color = new Color(.5f, .9f, .9f);
             color_alpha = 1f;
@@ -390,14 +390,14 @@ namespace Effects
 
         protected override Vector2 DetermineVelocity()
         {
-            return new Vector2(-1 + (float)MathUtils.Next(0, range) / (float)(range / 2),
-                               -1 + (float)MathUtils.Next(0, range) / (float)(range / 2)) * speed;
+            return new Vector2(-1 + (float)MathUtils.Next(0, range) / (range / 2),
+                               -1 + (float)MathUtils.Next(0, range) / (range / 2)) * speed;
         }
 
         protected override Vector2 DeterminePosition()
         {
-            return pos + new Vector2(-1 + (float)MathUtils.Next(0, range) / (float)(range / 2),
-                               -1 + (float)MathUtils.Next(0, range) / (float)(range / 2)) * speed;
+            return pos + new Vector2(-1 + (float)MathUtils.Next(0, range) / (range / 2),
+                               -1 + (float)MathUtils.Next(0, range) / (range / 2)) * speed;
         }
 
         protected override Color DetermineColor()
@@ -459,7 +459,7 @@ namespace Effects
             foreach (Particle part in parts)
             {
                 part.color = ParticleUtils.PercentColor(min_color, max_color, part.life_time / expires);
-                part.scale = (1 - (part.life_time / expires)) * (float)size / 200;
+                part.scale = (1 - (part.life_time / expires)) * size / 200;
             }
         }
 
@@ -483,7 +483,7 @@ namespace Effects
             }
 
             out_vector = (out_vector / enemy_size) *
-                (float)MathUtils.Next(0, 100) / 100f * spread;
+                MathUtils.Next(0, 100) / 100f * spread;
 
             return pos + out_vector;
         }
@@ -526,7 +526,7 @@ namespace Effects
         public RoadrunnerParticles(LoadedContent loaded, Vector2 pos, int enemy_size) :
             base(loaded, pos, enemy_size)
         {
-            this.enemy_size = (int)((float)enemy_size / 2.2f);
+            this.enemy_size = (int)(enemy_size / 2.2f);
             spread = 1;
             size = 3;
             min_color = new Color(.9f, .1f, 0);
@@ -641,9 +641,9 @@ namespace Effects
     {
         public static Color RandomColor(Color min_color, Color max_color)
         {
-            float r = MathUtils.Next((int)min_color.R, (int)max_color.R) / 255f;
-            float g = MathUtils.Next((int)min_color.G, (int)max_color.G) / 255f;
-            float b = MathUtils.Next((int)min_color.B, (int)max_color.B) / 255f;
+            float r = MathUtils.Next(min_color.R, max_color.R) / 255f;
+            float g = MathUtils.Next(min_color.G, max_color.G) / 255f;
+            float b = MathUtils.Next(min_color.B, max_color.B) / 255f;
 
             return new Color(r, g, b);
         }

@@ -6,8 +6,7 @@ namespace Utils {
     public static class DrawUtils {
         public static Vector2 CenterText(SpriteFont font, string text, Rectangle screen_rect) {
             Vector2 font_size = font.MeasureString(text);
-            Vector2 pos = new Vector2(screen_rect.Center.X - font_size.X / 2, screen_rect.Center.Y - font_size.Y / 2);
-            return pos;
+            return new Vector2(screen_rect.Center.X - font_size.X / 2, screen_rect.Center.Y - font_size.Y / 2);
         }
 
         public static float CenterAlignText(SpriteFont font, string text, Rectangle screen_rect) {
