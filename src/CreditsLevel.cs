@@ -35,7 +35,7 @@ namespace xna
             logo = loaded.LoadTexture(@"art\logo");
 
             show_new_text = false;
-            level_rect = new Rectangle(0, 0, 1280, 720);
+            level_rect = loaded.screen_rect;
             screen_pos = new Vector2(0, 0);
             cursor_pos = screen_pos + new Vector2(600, 330);
 
@@ -57,7 +57,7 @@ namespace xna
                 "ARTWORK & ANIMATION", "Backgrounds, Ships, Towers, Enemies, Explosions", "",
                 "","Special Thanks","","To all our friends and family for their support and motivation.","And to anyone who purchased this game. You're alright by us.","","","","","",
                 "Copyright 2013 Maple Lantern, LLC","","","","","","","","","","","","Thank you for playing!"};
-            credit_strings_font = new SpriteFont[64];
+            credit_strings_font = new SpriteFont[credit_strings.Length];
             credit_strings_font[0] = loaded.bold_font;
             credit_strings_font[2] = loaded.normal_font;
             credit_strings_font[5] = loaded.bold_font;

@@ -41,9 +41,8 @@ namespace xna
 
 		public override void Draw(Vector2 screen_pos) {
 			if(active) {
-				Rectangle screen_rect = new Rectangle(0, 0, 1280, 720);
 				var opacity = new Color(1f, 1f, 1f) * 0.5f;
-				Utils.DrawUtils.DrawRect(loaded, screen_rect, opacity, 0, true);
+				Utils.DrawUtils.DrawRect(loaded, loaded.screen_rect, opacity, 0, true);
 			} else {
 				base.Draw(screen_pos);
 			}

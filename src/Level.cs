@@ -129,7 +129,7 @@ namespace xna
 			bank_pos = new Vector2(loaded.title_safe.Right - 220, loaded.title_safe.Y + 2);
 			health_border = new Rectangle(loaded.title_safe.Right - 206, loaded.title_safe.Y + 5, 200, 20);
 			health_bar = new Rectangle(loaded.title_safe.Right - 204, loaded.title_safe.Y + 7, 196, 16);
-			health_color = new Color(0.375f, 0.7f, 0.375f);
+			health_color = loaded.green;
 			win_sounds = new List<SoundEffect> { this.loaded.win_sound, this.loaded.win_sound_2, this.loaded.win_sound_3 };
 			setup_music = loaded.LoadSong("sound\\levels\\"+setupString);
 			if(setup_music != battle_music) {

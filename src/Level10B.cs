@@ -16,7 +16,7 @@ namespace xna
             List<Rectangle> empty_spaces = new List<Rectangle>();
             foreach (ScoringZone zone in scoring_zones)
             {
-                empty_spaces.Add(new Rectangle((int)zone.pos.X, (int)zone.pos.Y, 180, 240));
+                empty_spaces.Add(zone.rect);
             }
 
             level = 11;

@@ -42,7 +42,7 @@ namespace xna
             if (this.loaded.level > 1)
             {
                 menu_item_x = Utils.DrawUtils.CenterAlignText(this.loaded.normal_font, "Continue", this.loaded.screen_rect);
-                int current_level = this.loaded.level <= 10 ? this.loaded.level : 10;
+                int current_level = this.loaded.level <= levels.Length ? this.loaded.level : levels.Length;
                 items.Add(new MenuItem(this.loaded, "Continue", menu_item_x, 450, null, levels[current_level - 1]));
             }
             else
