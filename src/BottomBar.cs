@@ -59,7 +59,7 @@ namespace xna {
 
             int x = loaded.title_safe.X + 110;
             int stats_x = x + 330;
-            int c2 = stats_x + 170;
+            int bars_x = stats_x + 170;
             int first_y = (loaded.title_safe.Bottom) - bar_height;
             int spacing = 30;
             int second_y = first_y + spacing;
@@ -77,21 +77,21 @@ namespace xna {
             name_pos = new Vector2(x, second_y);
             cost_pos = new Vector2(x + 195, first_y);
             info_pos = new Vector2(stats_x, first_y);
-            right_pos = new Vector2(c2 + max_pixels + 2 * 2, first_y);
+            right_pos = new Vector2(bars_x + max_pixels + 2 * 2, first_y);
 
-            int h1 = 6;
-            int h2 = 18;
-            int assym = 2;
+            int bar_offset = 6;
+            int stat_bar_height = 18;
+            int bar_border = 2;
             tower_pos = new Vector2(x, third_y);
             firepower_text = new Vector2(stats_x, second_y);
             range_text = new Vector2(stats_x, third_y);
             health_text = new Vector2(stats_x, fourth_y);
-            firepower_bar = new Rectangle(c2 + assym, second_y + h1, 0, h2);
-            range_bar = new Rectangle(c2 + assym, third_y + h1, 0, h2);
-            health_bar = new Rectangle(c2 + assym, fourth_y + h1, 0, h2);
-            max_firepower_bar = new Rectangle(c2, second_y + h1 - assym, max_pixels + assym * 2, h2 + assym * 2);
-            max_range_bar = new Rectangle(c2, third_y + h1 - assym, max_pixels + assym * 2, h2 + assym * 2);
-            max_health_bar = new Rectangle(c2, fourth_y + h1 - assym, max_pixels + assym * 2, h2 + assym * 2);
+            firepower_bar = new Rectangle(bars_x + bar_border, second_y + bar_offset, 0, stat_bar_height);
+            range_bar = new Rectangle(bars_x + bar_border, third_y + bar_offset, 0, stat_bar_height);
+            health_bar = new Rectangle(bars_x + bar_border, fourth_y + bar_offset, 0, stat_bar_height);
+            max_firepower_bar = new Rectangle(bars_x, second_y + bar_offset - bar_border, max_pixels + bar_border * 2, stat_bar_height + bar_border * 2);
+            max_range_bar = new Rectangle(bars_x, third_y + bar_offset - bar_border, max_pixels + bar_border * 2, stat_bar_height + bar_border * 2);
+            max_health_bar = new Rectangle(bars_x, fourth_y + bar_offset - bar_border, max_pixels + bar_border * 2, stat_bar_height + bar_border * 2);
         }
 
         public void Draw(Vector2 screen_pos, string mode_text, Color mode_color, string info_text, Color info_color, string right_text = "") {

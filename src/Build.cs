@@ -261,8 +261,8 @@ namespace xna
                 build_tower.pos = cursor_pos + build_towers_pos[i];
                 build_tower.Draw(screen_pos);
 
-                Vector2 build_tower_rect = build_tower.pos - screen_pos;
-                Rectangle outline_rect = new Rectangle((int)build_tower_rect.X, (int)build_tower_rect.Y, build_tower.width, build_tower.height);
+                Vector2 build_tower_draw_pos = build_tower.pos - screen_pos;
+                Rectangle outline_rect = new Rectangle((int)build_tower_draw_pos.X, (int)build_tower_draw_pos.Y, build_tower.width, build_tower.height);
                 Color outline_color = unselected_color;
 
                 if (i == selected)

@@ -370,16 +370,16 @@ namespace xna
 						if(wave.Count > 0) {
 							if(enemy_timer >= enemy_delay) {
 								for(var i = 0; i < wave[0].Count; i++) {
-									Type enemy = wave[0][i];
+									Type enemy_type = wave[0][i];
 									float pos_y = enemy_top+enemy_bottom*(i + 1)*MathUtils.Gaussian();
 									int max_pos_y = enemy_top+enemy_bottom;
 									if(pos_y > max_pos_y) {
 										pos_y = max_pos_y;
 									}
-									var model_enemy = EnemyUtils.GetEnemy(enemy, loaded, level_rect.Width, pos_y, scoring_zones);
-									model_enemy.health *= enemy_multiplier;
-									model_enemy.color_modifier = enemy_color;
-									enemies.Add(model_enemy);
+									var new_enemy = EnemyUtils.GetEnemy(enemy_type, loaded, level_rect.Width, pos_y, scoring_zones);
+									new_enemy.health *= enemy_multiplier;
+									new_enemy.color_modifier = enemy_color;
+									enemies.Add(new_enemy);
 								}
 								wave.RemoveAt(0);
 								enemy_timer = 0f;
@@ -529,8 +529,8 @@ namespace xna
 								loaded.sound_utils.Play(loaded.enemy_scored);
 								EngineParticles particle_system = null;
 								if(enemy is EngineEnemy) {
-									EngineEnemy sup_enemy = (EngineEnemy)enemy;
-									particle_system = sup_enemy.particle_system;
+									EngineEnemy engine_enemy = (EngineEnemy)enemy;
+									particle_system = engine_enemy.particle_system;
 								}
 								var scoring_enemy = new ScoringEnemy(loaded, enemy.image, enemy.pos.X, enemy.pos.Y, enemy.rotation, enemy.speed, particle_system);
 								scoring_enemies.Add(scoring_enemy);
@@ -585,15 +585,15 @@ namespace xna
 					}
 				}
 				//Check for Losses
-				var scoring_damage = scoring_zones.Sum(zone => zone.health);
-				if(scoring_damage <= 0f) {
+				var total_health = scoring_zones.Sum(zone => zone.health);
+				if(total_health <= 0f) {
 					MediaPlayer.Stop();
 					loaded.sound_utils.Play(loaded.lose_sound);
 					loss = true;
 					end_menu = new EndMenu(loaded, this.GetType(), false);
 				}
 				//Update health bar
-				float health_pct = scoring_damage/max_health;
+				float health_pct = total_health/max_health;
 				if(health_pct <= 0.2) {
 					health_color = loaded.red;
 				} else if(health_pct <= 0.6) {
@@ -702,12 +702,12 @@ namespace xna
 					
 					if(!run_wave) {
 						int max_wave_time = wave_times[current_wave];
-						string wave_string1 = "TIME TO WAVE: "+String.Format("{0:00.00}", max_wave_time - wave_timer);
-						loaded.DrawText(loaded.normal_font, wave_string1, wave_timer_pos, loaded.hud_color);
+						string wave_timer_string = "TIME TO WAVE: "+String.Format("{0:00.00}", max_wave_time - wave_timer);
+						loaded.DrawText(loaded.normal_font, wave_timer_string, wave_timer_pos, loaded.hud_color);
 					}
 					//Draw Wave, Bank, and Health
-					string wave_string2 = "WAVE "+(current_wave + 1)+"/"+waves.Count;
-					loaded.DrawText(loaded.normal_font, wave_string2, wave_count_pos, loaded.hud_color);
+					string wave_count_string = "WAVE "+(current_wave + 1)+"/"+waves.Count;
+					loaded.DrawText(loaded.normal_font, wave_count_string, wave_count_pos, loaded.hud_color);
 					
 					loaded.DrawText(loaded.normal_font, "$"+bank, bank_pos, loaded.hud_color);
 					if(flashing) {

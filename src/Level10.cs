@@ -33,20 +33,20 @@ namespace xna
             enemy_bottom = 810;
             
             var ship_texture = loaded.LoadTexture(@"art\ships\monolith");
-            var ship_d_texture = loaded.LoadTexture(@"art\ships\monolith_damaged");
+            var ship_damaged_texture = loaded.LoadTexture(@"art\ships\monolith_damaged");
 
-            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_d_texture, 600, 330, false));
-            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_d_texture, 900, 330, false));
-            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_d_texture, 600, 570, false));
-            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_d_texture, 900, 570, false));
-            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_d_texture, 1200, 450, false));
+            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_damaged_texture, 600, 330, false));
+            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_damaged_texture, 900, 330, false));
+            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_damaged_texture, 600, 570, false));
+            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_damaged_texture, 900, 570, false));
+            this.scoring_zones.Add(new Monolith(loaded, ship_texture, ship_damaged_texture, 1200, 450, false));
 
-            var sq = new List<Rectangle>();
-            sq.Add(new Rectangle(600, 330, 180, 240));
-            sq.Add(new Rectangle(900, 330, 180, 240));
-            sq.Add(new Rectangle(600, 570, 180, 240));
-            sq.Add(new Rectangle(900, 570, 180, 240));
-            sq.Add(new Rectangle(1200, 450, 180, 240));
+            var build_zones = new List<Rectangle>();
+            build_zones.Add(new Rectangle(600, 330, 180, 240));
+            build_zones.Add(new Rectangle(900, 330, 180, 240));
+            build_zones.Add(new Rectangle(600, 570, 180, 240));
+            build_zones.Add(new Rectangle(900, 570, 180, 240));
+            build_zones.Add(new Rectangle(1200, 450, 180, 240));
 
             this.max_health = (int)this.scoring_zones.Sum(zone => zone.health);
 
@@ -80,7 +80,7 @@ namespace xna
             };
              
             BottomBar bottom_bar = new BottomBar(this.loaded);
-            this.build = new Build(this.loaded, sq, tower_types, bottom_bar, this.screen_pos);
+            this.build = new Build(this.loaded, build_zones, tower_types, bottom_bar, this.screen_pos);
             this.upgrade = new Upgrade(this.loaded, bottom_bar);
             this.special = new Special(this.loaded, special_types, bottom_bar, this.screen_pos);
 

@@ -44,12 +44,12 @@ namespace xna
 			enemy_top = 60;
 			enemy_bottom = 990;
 
-			var cruiser_loaded = loaded.LoadTexture("art\\ships\\cruiser");
+			var cruiser = loaded.LoadTexture("art\\ships\\cruiser");
             var cruiser_damaged = loaded.LoadTexture("art\\ships\\cruiser_damaged");
 
-			scoring_zones.Add(new Cruiser(loaded, cruiser_loaded, cruiser_damaged, 900, 330));
-            scoring_zones.Add(new Cruiser(loaded, cruiser_loaded, cruiser_damaged, 1140, 450));
-            scoring_zones.Add(new Cruiser(loaded, cruiser_loaded, cruiser_damaged, 690, 540));
+			scoring_zones.Add(new Cruiser(loaded, cruiser, cruiser_damaged, 900, 330));
+            scoring_zones.Add(new Cruiser(loaded, cruiser, cruiser_damaged, 1140, 450));
+            scoring_zones.Add(new Cruiser(loaded, cruiser, cruiser_damaged, 690, 540));
 			var build_zones = new List<Rectangle> { 
 				new Rectangle(900, 330, 150, 210),
                 new Rectangle(1140, 450, 150, 210),

@@ -31,8 +31,8 @@ namespace xna
             }
 
             // Setup extra background images
-            var muskrat_image = loaded.LoadTexture("art\\enemies\\mothership");
-            extra_images = new List<Microsoft.Xna.Framework.Graphics.Texture2D> { muskrat_image };
+            var mothership = loaded.LoadTexture("art\\enemies\\mothership");
+            extra_images = new List<Microsoft.Xna.Framework.Graphics.Texture2D> { mothership };
             extra_origin = new List<Microsoft.Xna.Framework.Vector2> { new Microsoft.Xna.Framework.Vector2(1530, 345) };
             extra_pos = new List<Microsoft.Xna.Framework.Vector2> { new Microsoft.Xna.Framework.Vector2(extra_origin[0].X, extra_origin[0].Y) };
             extra_target = new List<Microsoft.Xna.Framework.Vector2> { new Microsoft.Xna.Framework.Vector2(extra_pos[0].X, extra_pos[0].Y) };
@@ -48,10 +48,10 @@ namespace xna
             enemy_bottom = 930;
 
             var monolith = loaded.LoadTexture("art\\ships\\monolith");
-            var monolith_d = loaded.LoadTexture("art\\ships\\monolith_damaged");
+            var monolith_damaged = loaded.LoadTexture("art\\ships\\monolith_damaged");
 
-            scoring_zones.Add(new Monolith(loaded, monolith, monolith_d, 780, 450, false));
-            scoring_zones.Add(new Monolith(loaded, monolith, monolith_d, 1050, 450, false));
+            scoring_zones.Add(new Monolith(loaded, monolith, monolith_damaged, 780, 450, false));
+            scoring_zones.Add(new Monolith(loaded, monolith, monolith_damaged, 1050, 450, false));
 
             // Zone rectangles for building
             var zone_rects = new List<Microsoft.Xna.Framework.Rectangle>();

@@ -67,7 +67,7 @@ namespace xna {
 			scoring_zones.Add(new Monolith(loaded, monolith, monolith_damaged, 720, 570, false));
 			scoring_zones.Add(new Monolith(loaded, monolith, monolith_damaged, 1050, 450, false));
 
-			List<Rectangle> drawable_zones = new List<Rectangle>() {
+			List<Rectangle> build_zones = new List<Rectangle>() {
 				new Rectangle(720, 330, 180, 240),
 				new Rectangle(720, 570, 180, 240),
 				new Rectangle(1050, 450, 180, 240)
@@ -85,13 +85,13 @@ namespace xna {
 				{ typeof(SolarTower), 2 },
 			};
 			Type[] towers = new Type[] { typeof(PulseTower), typeof(RadarTower), typeof(FrictionTower), typeof(LaserTower), typeof(GatlingTower), typeof(MissileTower), typeof(SolarTower) };
-			BottomBar bb = new BottomBar(this.loaded);
-			build = new Build(this.loaded, drawable_zones, towers, bb, screen_pos);
-			upgrade = new Upgrade(this.loaded, bb);
+			BottomBar bottom_bar = new BottomBar(this.loaded);
+			build = new Build(this.loaded, build_zones, towers, bottom_bar, screen_pos);
+			upgrade = new Upgrade(this.loaded, bottom_bar);
 
 			//Special
 			Type[] specials = new[] { typeof(Bomb), typeof(Supercharge), typeof(Shield), typeof(Heal), typeof(Flush) };
-			special = new Special(this.loaded, specials, bb, screen_pos);
+			special = new Special(this.loaded, specials, bottom_bar, screen_pos);
 
 			//Level Control
 			next_level = typeof(Level9);

@@ -41,14 +41,14 @@ namespace xna
 			enemy_top = 330;
 			enemy_bottom = 570;
 
-			var gaps = new List<Rectangle>();
-			gaps.Add(new Rectangle(1200, 330, 360, 240));
-			gaps.Add(new Rectangle(1200, 570, 810, 240));//center
-			gaps.Add(new Rectangle(1200, 870, 810, 270));//bottom
+			var build_zones = new List<Rectangle>();
+			build_zones.Add(new Rectangle(1200, 330, 360, 240));
+			build_zones.Add(new Rectangle(1200, 570, 810, 240));//center
+			build_zones.Add(new Rectangle(1200, 870, 810, 270));//bottom
 
 			max_health = (int)scoring_zones.Sum(zone => zone.health);
 
-			var sources = new Type[] {
+			var tower_types = new Type[] {
 				typeof(PulseTower), typeof(RadarTower), typeof(FrictionTower),
 				typeof(LaserTower), typeof(GatlingTower), typeof(MissileTower), typeof(SolarTower) };
 
@@ -62,14 +62,14 @@ namespace xna
 				{ typeof(SolarTower), 2 },
 			};
 
-			var special_sources = new Type[] {
+			var special_types = new Type[] {
 				typeof(Bomb), typeof(Supercharge), typeof(Shield), typeof(Heal), typeof(Flush) };
 
 			var bottom_bar = new BottomBar(this.loaded);
 
-			build = new Build(this.loaded, gaps, sources, bottom_bar, screen_pos);
+			build = new Build(this.loaded, build_zones, tower_types, bottom_bar, screen_pos);
 			upgrade = new Upgrade(this.loaded, bottom_bar);
-			special = new Special(this.loaded, special_sources, bottom_bar, screen_pos);
+			special = new Special(this.loaded, special_types, bottom_bar, screen_pos);
 
 			next_level = typeof(TestLevel);
 

@@ -364,19 +364,19 @@ namespace Effects
         protected void UpdateParticles()
         {
             float percent;
-            float sinceX;
-            float sinceY;
+            float sine_x;
+            float cosine_y;
 
             foreach (Particle part in parts)
             {
                 percent = part.life_time / expires;
 
-                sinceX = (float)Math.Sin(11 * percent) + 1;
-                sinceY = (float)Math.Cos(9 * percent) + 1;
+                sine_x = (float)Math.Sin(11 * percent) + 1;
+                cosine_y = (float)Math.Cos(9 * percent) + 1;
 
                 // * size because the vector_scale default gets set low.
-                part.vector_scale.X = (sinceX / 200) * size;
-                part.vector_scale.Y = (sinceY / 200) * size;
+                part.vector_scale.X = (sine_x / 200) * size;
+                part.vector_scale.Y = (cosine_y / 200) * size;
 
                 part.color = part.start_color * color_alpha;
             }
