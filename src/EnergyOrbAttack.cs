@@ -44,7 +44,7 @@ namespace xna {
 				return false;
 			}
 			else {
-				if(screen_rect.Contains((int)pos.X, (int)pos.Y)) {
+				if(!screen_rect.Contains((int)pos.X, (int)pos.Y)) {
 					animation.Stop();
 					return true;
 				}

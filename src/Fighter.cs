@@ -274,11 +274,9 @@ namespace xna {
                         laser_elapsed += elapsed;
                     }
                 } else {
-                    if (last_firing > cooldown) {
+                    if (last_firing >= cooldown) {
                         laser_firing = true;
                         last_firing = 0f;
-                    } else {
-                        last_firing += elapsed;
                     }
                 }
             }

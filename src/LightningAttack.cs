@@ -18,7 +18,6 @@ namespace xna {
 
 		///Update///
 		public override List<Explosion> Update(float elapsed, List<Enemy> enemies, List<Tower> towers) {
-			this.elapsed += elapsed;
 			Vector2 offset = Utils.MathUtils.FindComponents(source.rotation, 40);
 			absolute_origin = source.center + offset;
 			return base.Update(elapsed, enemies, towers);

@@ -54,7 +54,7 @@ namespace xna {
 				return false;
 			}
 			else {
-				if(screen_rect.Contains(new Point((int)pos.X, (int)pos.Y))) {
+				if(!screen_rect.Contains(new Point((int)pos.X, (int)pos.Y))) {
 					return true;
 				}
 				return false;

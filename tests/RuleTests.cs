@@ -221,5 +221,74 @@ namespace xna.Tests
                 Assert.True(far.health < 1000);
             });
         }
+
+        [Fact]
+        public void LightningLastsItsDurationAndAFiringMonolithRechargesForItsCooldown()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level2(g.Loaded, true));
+                g.Build();
+                var tower = level.Towers().Single();
+                g.AddEnemy(typeof(Eel), tower.pos.X - 200, tower.pos.Y);
+                level.ClearLastWave();
+                g.Press(c => c.skip = true);
+                var lightning = NextAttack<LightningAttack>(g, level);
+                int frames = 0;
+                for (; frames < 120 && lightning.active; frames++) g.Step();
+                Assert.InRange(frames, 53, 56); // 0.9 s
+
+                var ship = (Monolith)g.Play(new Level10(g.Loaded, true)).Zones()[0];
+                ship.can_fire = true;
+                for (int i = 0; i < 100 && !ship.Get<bool>("laser_firing"); i++) g.Step(0.05f);
+                int period = 0;
+                for (; period < 200 && ship.Get<bool>("laser_firing"); period++) g.Step(0.05f);
+                for (; period < 200 && !ship.Get<bool>("laser_firing"); period++) g.Step(0.05f);
+                Assert.InRange(period, 100, 101); // 5 s from one firing to the next
+            });
+        }
+
+        [Fact]
+        public void ShotsWhoseTargetIsGoneFlyOnUntilTheyLeaveTheScreen()
+        {
+            fixture.Run(g =>
+            {
+                var level = g.Play(new Level10(g.Loaded, true));
+                g.Nav(c => c.down = true); // within the screen's rectangle of the world
+                g.Build();
+                var tower = level.Towers().Single();
+                var prey = g.AddEnemy(typeof(Lemming), tower.pos.X - 100, tower.pos.Y);
+                var pulse = NextAttack<PulseAttack>(g, level);
+                prey.Damage(prey.health);
+                AssertFliesOffTheScreen(g, pulse);
+
+                level = g.Play(new Level10(g.Loaded, true));
+                g.Nav(c => c.down = true);
+                g.Build();
+                tower = level.Towers().Single();
+                g.AddEnemy(typeof(Gnat), tower.pos.X - 100, tower.pos.Y);
+                level.ClearLastWave();
+                g.Press(c => c.skip = true);
+                var orb = NextAttack<EnergyOrbAttack>(g, level);
+                tower.Damage(tower.health);
+                AssertFliesOffTheScreen(g, orb);
+            });
+        }
+
+        private static T NextAttack<T>(TestGame g, Level level) where T : Attack
+        {
+            var attacks = level.Get<List<Attack>>("attacks");
+            for (int i = 0; i < 600 && !attacks.OfType<T>().Any(); i++) g.Step();
+            return attacks.OfType<T>().Single();
+        }
+
+        private static void AssertFliesOffTheScreen(TestGame g, ProjectileAttack shot)
+        {
+            g.Step();
+            Assert.True(shot.active);
+            for (int i = 0; i < 300 && shot.active; i++) g.Step(0.1f);
+            Assert.False(shot.active);
+            Assert.False(g.Loaded.screen_rect.Contains(shot.Get<Microsoft.Xna.Framework.Vector2>("pos")));
+        }
     }
 }
