@@ -94,8 +94,8 @@ namespace Utils
         public void DrawFrame(SpriteBatch sprite_batch, int frame, Vector2 pos, float rotation, Vector2 origin)
         {
             Rectangle source_rectangle = new Rectangle(
-                width * row_frame,
-                row * height,
+                width * (frame % frames_per_row),
+                (frame / frames_per_row) * height,
                 width,
                 height);
 
