@@ -193,7 +193,7 @@ namespace xna
 				if(paused) {
 					bool resume = pause_menu.Update(elapsed);
 					if(resume) {
-						MediaPlayer.Volume = volume - loaded.sound_utils.volume_adjust;
+						MediaPlayer.Volume = Math.Min(volume, 1f - loaded.sound_utils.volume_adjust);
 						paused = false;
 						if(pause_menu.skip_intro) {
 							pause_menu = new PauseMenu(loaded, level_type);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Media;
 using Xunit;
 
 namespace xna.Tests
@@ -140,6 +141,12 @@ namespace xna.Tests
                 g.Press(c => c.confirm = true); // Resume
                 Assert.False(level.Get<bool>("paused"));
                 Assert.Same(level, g.Level);
+
+                g.Press(c => c.skip = true);
+                g.Steps(4, 1f); // the setup music fades out, the battle music in
+                g.Press(c => c.hard_confirm = true);
+                g.Press(c => c.confirm = true); // Resume
+                Assert.Equal(1f - g.Loaded.sound_utils.volume_adjust, MediaPlayer.Volume, 3);
 
                 g.Press(c => c.hard_confirm = true);
                 g.Nav(c => c.down = true);
