@@ -201,6 +201,7 @@ namespace xna
 							intro_image = null;
 							if(intro_video != null) {
 								intro_player.Stop();
+								intro_player.Dispose();
 								intro_player = null;
 								intro_video = null;
 								MediaPlayer.Play(setup_music);
@@ -213,6 +214,7 @@ namespace xna
 						if(pause_menu.AboutToQuit()) {
 							if(intro_player != null) {
 								intro_player.Stop();
+								intro_player.Dispose();
 								intro_player = null;
 								intro_video = null;
 							}
@@ -424,6 +426,7 @@ namespace xna
 							intro_image = null;
 							if(intro_video != null) {
 								intro_video = null;
+								intro_player.Dispose();
 								intro_player = null;
 								MediaPlayer.Play(setup_music);
 							}

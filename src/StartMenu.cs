@@ -54,6 +54,7 @@ namespace xna {
 			if(video_playing && player.State == MediaState.Stopped) {
 				video_playing = false;
 				video = null;
+				player.Dispose();
 				player = null;
 
 				has_music = true;

@@ -28,7 +28,7 @@ namespace Microsoft.Xna.Framework.Media
         public int Height { get; private set; }
     }
 
-    public sealed class VideoPlayer
+    public sealed class VideoPlayer : IDisposable
     {
         private readonly Stopwatch clock = new Stopwatch();
         private Video video;
@@ -84,6 +84,16 @@ namespace Microsoft.Xna.Framework.Media
                 frame.SetData(pixels);
             }
             return frame;
+        }
+
+        // Stops the video and frees its frame.
+        public void Dispose()
+        {
+            Stop();
+            if (frame != null)
+            {
+                frame.Dispose();
+            }
         }
     }
 

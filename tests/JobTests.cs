@@ -1,7 +1,10 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
 
@@ -16,6 +19,12 @@ namespace xna.Tests
         public JobTests(GameFixture fixture)
         {
             this.fixture = fixture;
+        }
+
+        // The frame that the video player held by owner's field shows.
+        private static Texture2D VideoFrame(object owner, string player)
+        {
+            return ((dynamic)owner.Get<object>(player)).GetTexture();
         }
 
         [Fact]
@@ -34,6 +43,18 @@ namespace xna.Tests
                 g.Step();
                 Assert.IsType<MainMenu>(g.Menu);
                 Assert.Equal(1, g.Loaded.level);
+
+                var logo = new StartMenu(g.Loaded, true);
+                var frame = VideoFrame(logo, "player");
+                logo.Update(TestGame.Frame); // the logo has run out
+                Assert.True(frame.IsDisposed);
+
+                var resources = g.GraphicsDevice.Get<IList>("_resources");
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                int count = resources.Count;
+                g.Loaded.LoadTexture(@"art\menus\scope");
+                Assert.Equal(count + 1, resources.Count); // the texture, not the file's copy too
             });
         }
 
@@ -169,6 +190,7 @@ namespace xna.Tests
             fixture.Run(g =>
             {
                 var level = g.Play(new Level1(g.Loaded, false));
+                var frame = VideoFrame(level, "intro_player");
                 g.Step();
                 Assert.True(level.Get<bool>("intro_mode"));
                 g.Press(c => c.hard_confirm = true);
@@ -182,6 +204,22 @@ namespace xna.Tests
                 g.Press(c => c.confirm = true); // Skip
                 Assert.False(level.Get<bool>("intro_mode"));
                 Assert.IsType<PauseMenu>(level.Get<PauseMenu>("pause_menu"));
+                Assert.True(frame.IsDisposed);
+
+                level = g.Play(new Level1(g.Loaded, false));
+                frame = VideoFrame(level, "intro_player");
+                g.Steps(16, 1f); // the intro runs out
+                Assert.False(level.Get<bool>("intro_mode"));
+                Assert.True(frame.IsDisposed);
+
+                level = g.Play(new Level1(g.Loaded, false));
+                frame = VideoFrame(level, "intro_player");
+                g.Press(c => c.hard_confirm = true);
+                g.Nav(c => c.down = true);
+                g.Nav(c => c.down = true);
+                g.Press(c => c.confirm = true); // Quit
+                Assert.Null(g.Level);
+                Assert.True(frame.IsDisposed);
             });
         }
 

@@ -292,6 +292,7 @@ namespace Utils
             sprite_batch.Draw(un_premultiplied, un_premultiplied.Bounds, Color.White);
             sprite_batch.End();
             gd.SetRenderTarget(null);
+            un_premultiplied.Dispose();
 
             return target;
         }
