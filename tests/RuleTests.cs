@@ -8,7 +8,7 @@ namespace xna.Tests
 {
     // The rules that the jobs rest on: wave timing, support towers, stats by level, the
     // end of Level 10B, the loss of one of several scoring zones, turrets' aim and
-    // animations, and missile splash.
+    // animations, missile splash, how long attacks last and where stray shots go.
     [Collection("game")]
     public class RuleTests
     {
