@@ -267,8 +267,7 @@ namespace xna.Tests
                 g.Build();
                 tower = level.Towers().Single();
                 g.AddEnemy(typeof(Gnat), tower.pos.X - 100, tower.pos.Y);
-                level.ClearLastWave();
-                g.Press(c => c.skip = true);
+                g.Press(c => c.skip = true); // the rest of the wave, far off, keeps the level going
                 var orb = NextAttack<EnergyOrbAttack>(g, level);
                 tower.Damage(tower.health);
                 AssertFliesOffTheScreen(g, orb);
@@ -279,7 +278,7 @@ namespace xna.Tests
         {
             var attacks = level.Get<List<Attack>>("attacks");
             for (int i = 0; i < 600 && !attacks.OfType<T>().Any(); i++) g.Step();
-            return attacks.OfType<T>().Single();
+            return attacks.OfType<T>().First();
         }
 
         private static void AssertFliesOffTheScreen(TestGame g, ProjectileAttack shot)
